@@ -33,6 +33,10 @@ namespace PAPlayerEditor20._8._1
             [HarmonyPostfix]
             private static void Sizeify(Player __instance)
             {
+                if (EditorManager.inst != null ? PAModTemplateNewUpdate.HEN.Value : PAModTemplateNewUpdate.BZM.Value && DataManager.inst.GetSettingEnum("ArcadeDifficulty", 1) == 0 && DataManager.inst.GetSettingBool("IsArcade"))
+                {
+                    return;
+                }
                 Vector3 localScale = __instance.render.transform.localScale;
                 // Runs after every Player.Update and writes one uniform scale to all three axes,
                 // so a size change applies on the next frame and replaces any scale the game set

@@ -57,6 +57,7 @@ public class PlayerEditorTests
         BZM.Value = true;
         HEN.Value = false;
         Player zen = StartLevel(false, true, 0);
+        zen.Update();
         Assert.Equal(new Vector3(0f, 0f, 0f), zen.rb.transform.localScale);
         Assert.Equal(1f, StartLevel(false, true, 1).render.localScale.x);
         Assert.Equal(1f, StartLevel(false, false, 0).render.localScale.x);
@@ -69,8 +70,8 @@ public class PlayerEditorTests
         HEN.Value = true;
         IEN.Value = false;
         Player player = StartLevel(true, false, 1);
-        Assert.Equal(new Vector3(0f, 0f, 0f), player.render.localScale);
         player.Update();
+        Assert.Equal(new Vector3(0f, 0f, 0f), player.render.localScale);
         Assert.True(IEN.Value);
         Assert.False(player.canTakeDamage);
     }
