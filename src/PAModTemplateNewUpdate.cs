@@ -134,12 +134,12 @@ namespace PAPlayerEditor20._8._1
             PAModTemplateNewUpdate.IEN = Config.Bind<bool>("Appearance", "Enable Invincible Editor Nano", false, "Makes player invincible during Editor Playtesting, requires BOOSTING to update");
             PAModTemplateNewUpdate.HEN = Config.Bind<bool>("Appearance", "Hide Editor Nano", false, "Hides player during Editor Playtesting, automatically enabling the above option too, requires RESTARTING EDITOR to update");
             // Allowed size is 0 to 7.8. Zero is within range and hides the player.
-            PAModTemplateNewUpdate.SZF = Config.Bind<float>("Appearance", "Nanos Size", 1f, new ConfigDescription("Change this to your desired size of nano", (AcceptableValueBase)(object)new AcceptableValueRange<float>(0f, 7.8f), new object[0]));
-            PAModTemplateNewUpdate.IDLSPD = Config.Bind<float>("Speed", "Nanos Speed", 20f, new ConfigDescription("Change this to your desired speed of nano", (AcceptableValueBase)(object)new AcceptableValueRange<float>(0f, 100f), new object[0]));
-            PAModTemplateNewUpdate.BSTSPD = Config.Bind<float>("Speed", "Nanos Boost Speed", 85f, new ConfigDescription("Change this to your desired boost speed of nano", (AcceptableValueBase)(object)new AcceptableValueRange<float>(0f, 300f), new object[0]));
-            PAModTemplateNewUpdate.BSTCLD = Config.Bind<float>("Time", "Nanos Boost Cooldown", 0.1f, new ConfigDescription("Change this to your desired boost cooldown of nano", (AcceptableValueBase)(object)new AcceptableValueRange<float>(0f, 10f), new object[0]));
-            PAModTemplateNewUpdate.MINBST = Config.Bind<float>("Time", "Nanos Minimum Boost Time", 0.07f, new ConfigDescription("Change this to your desired time of how short nano can boost", (AcceptableValueBase)(object)new AcceptableValueRange<float>(0f, 10f), new object[0]));
-            PAModTemplateNewUpdate.MAXBST = Config.Bind<float>("Time", "Nanos Maximum Boost Time", 0.18f, new ConfigDescription("Change this to your desired time of how long nano can boost", (AcceptableValueBase)(object)new AcceptableValueRange<float>(0f, 10f), new object[0]));
+            PAModTemplateNewUpdate.SZF = Config.Bind<float>("Appearance", "Nanos Size", 1f, new ConfigDescription("Change this to your desired size of nano", new AcceptableValueRange<float>(0f, 7.8f)));
+            PAModTemplateNewUpdate.IDLSPD = Config.Bind<float>("Speed", "Nanos Speed", 20f, new ConfigDescription("Change this to your desired speed of nano", new AcceptableValueRange<float>(0f, 100f)));
+            PAModTemplateNewUpdate.BSTSPD = Config.Bind<float>("Speed", "Nanos Boost Speed", 85f, new ConfigDescription("Change this to your desired boost speed of nano", new AcceptableValueRange<float>(0f, 300f)));
+            PAModTemplateNewUpdate.BSTCLD = Config.Bind<float>("Time", "Nanos Boost Cooldown", 0.1f, new ConfigDescription("Change this to your desired boost cooldown of nano", new AcceptableValueRange<float>(0f, 10f)));
+            PAModTemplateNewUpdate.MINBST = Config.Bind<float>("Time", "Nanos Minimum Boost Time", 0.07f, new ConfigDescription("Change this to your desired time of how short nano can boost", new AcceptableValueRange<float>(0f, 10f)));
+            PAModTemplateNewUpdate.MAXBST = Config.Bind<float>("Time", "Nanos Maximum Boost Time", 0.18f, new ConfigDescription("Change this to your desired time of how long nano can boost", new AcceptableValueRange<float>(0f, 10f)));
         }
     }
 }
