@@ -37,11 +37,10 @@ namespace PAPlayerEditor20._8._1
                 {
                     return;
                 }
-                Vector3 localScale = __instance.render.transform.localScale;
                 // Runs after every Player.Update and writes one uniform scale to all three axes,
                 // so a size change applies on the next frame and replaces any scale the game set
                 // that frame. A size of 0 makes the player vanish.
-                localScale = new Vector3(PAModTemplateNewUpdate.SZF.Value, PAModTemplateNewUpdate.SZF.Value, PAModTemplateNewUpdate.SZF.Value);
+                Vector3 localScale = new Vector3(PAModTemplateNewUpdate.SZF.Value, PAModTemplateNewUpdate.SZF.Value, PAModTemplateNewUpdate.SZF.Value);
                 __instance.render.gameObject.transform.localScale = localScale;
                 // Both objects get the same scale. Resizing only the render object would change
                 // how the player looks and leave the rb object at its old size.
@@ -61,8 +60,7 @@ namespace PAPlayerEditor20._8._1
                 {
                     if (PAModTemplateNewUpdate.BZM.Value)
                     {
-                        Vector3 localScale = __instance.render.transform.localScale;
-                        localScale = new Vector3(0f, 0f, 0f);
+                        Vector3 localScale = new Vector3(0f, 0f, 0f);
                         __instance.render.gameObject.transform.localScale = localScale;
                         __instance.rb.gameObject.transform.localScale = localScale;
                     }
@@ -81,8 +79,7 @@ namespace PAPlayerEditor20._8._1
                 {
                     if (PAModTemplateNewUpdate.HEN.Value)
                     {
-                        Vector3 localScale = __instance.render.transform.localScale;
-                        localScale = new Vector3(0f, 0f, 0f);
+                        Vector3 localScale = new Vector3(0f, 0f, 0f);
                         __instance.render.gameObject.transform.localScale = localScale;
                         __instance.rb.gameObject.transform.localScale = localScale;
                     }
