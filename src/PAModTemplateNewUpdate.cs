@@ -71,7 +71,7 @@ namespace PAPlayerEditor20._8._1
         private class HideEditorNano
         {
             [HarmonyPrefix]
-            private static void Invinciblify(Player __instance)
+            private static void Hideify(Player __instance)
             {
                 // Also a Start prefix, so changing the option takes effect only when the editor's
                 // player is created again.
