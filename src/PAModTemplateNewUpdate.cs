@@ -9,7 +9,7 @@ using Vector2 = UnityEngine.Vector2;
 
 namespace PAPlayerEditor20._8._1
 {
-    [BepInPlugin("PrideNex.playereditor20.8.1", "PA Player Editor by PrideNex", "1.0")]
+    [BepInPlugin(modGUID, modName, modVersion)]
     [BepInProcess("Project Arrhythmia.exe")]
     public class PAModTemplateNewUpdate : BasePlugin
     {
